@@ -8,19 +8,17 @@ namespace Tests
 {
     public class ServiceTests
     {
+        readonly ApplicationService service = new ApplicationService();
+
         [Fact]
         public void EmptyBatchesAreRejected()
         {
-            var service = new ApplicationService();
-
             CreateApplicationResponse created = service.CreateApplication(new CreateApplicationRequest { Applications = new Application[0] });
             Assert.Equal(new[] { "8", "MSL8010" }, new[] { created.ResultCode, created.ErrorCode });
 
             RecieveEventResponse received = service.RecieveEvent(new RecieveEventRequest());
             Assert.Equal(new[] { "8", "MSLC001" }, new[] { received.ResultCode, received.ErrorCode });
         }
-
-        readonly ApplicationService service = new ApplicationService();
 
         [Fact]
         public void CreateApplicationSavesTheBatchAndMarksEachPdf()

@@ -5,7 +5,7 @@
 set -euo pipefail
 ROOT=$(cd "$(dirname "$0")" && pwd)
 MODE=${1:-}
-SITE=$ROOT/001_NORSATIXIsorApplicationWebServic
+SITE=$ROOT/NORSATIX.Isor.Application.WebService
 DBDIR=${DBDIR:-$ROOT/.db}
 PORT=${PORT:-8080}
 
@@ -32,7 +32,7 @@ DB=isor; [ "$MODE" = test ] && DB=isor_test
     $([ "$MODE" = test ] && echo "DROP DATABASE IF EXISTS $DB;") CREATE DATABASE IF NOT EXISTS $DB;
     CREATE USER IF NOT EXISTS isor@localhost IDENTIFIED BY 'isor'; GRANT ALL ON $DB.* TO isor@localhost;"
 "${SQL[@]}" "$DB" -e "SELECT 1 FROM AP_APPLICATION LIMIT 1" >/dev/null 2>&1 ||
-    "${SQL[@]}" "$DB" <"$ROOT/002_NORSATIXIsorApplicationBll/sql/schema.sql"
+    "${SQL[@]}" "$DB" <"$ROOT/NORSATIX.Isor.Application.Bll/sql/schema.sql"
 
 cd "$ROOT"
 case "$MODE" in

@@ -1,4 +1,6 @@
+using cz.belletix.db;
 using log4net;
+using NORSATIX.Isor.Application.Bll;
 using NORSATIX.ISOR.Application;
 using System;
 using System.Configuration;
@@ -32,18 +34,18 @@ namespace NORSATIX.Isor.Application.WebService
                 // created.
                 if (req.Applications == null || req.Applications.Length == 0)
                 {
-                    resp.ResultCode = "8";
-                    resp.ErrorCode = "MSL8010";
-                    resp.ErrorDescription = "Missing application error";
+                    resp.ResultCode = WebConstants.RESULT_ERROR;
+                    resp.ErrorCode = WebConstants.ERRORCODE_NOAPPLICATION;
+                    resp.ErrorDescription = WebConstants.ERRORDESC_NOAPPLICATION;
                     return resp;
                 }
-                ConnectionStringSettings connectionSettings = System.Configuration.ConfigurationManager.ConnectionStrings["ESSRCB"];
+                ConnectionStringSettings connectionSettings = ConfigurationManager.ConnectionStrings["ESSRCB"];
                 // One connection object is shared by every application in the batch.
-                cz.belletix.db.DBLib dblib = cz.belletix.db.DBLib.CreateDBLib(connectionSettings.ProviderName, string.Empty, connectionSettings.ConnectionString);
+                DBLib dblib = DBLib.CreateDBLib(connectionSettings.ProviderName, string.Empty, connectionSettings.ConnectionString);
 
                 // Success values are set before the loop so that a batch with no failures returns
                 // "0" with empty error fields.
-                resp.ResultCode = "0";
+                resp.ResultCode = WebConstants.RESULT_OK;
                 resp.ErrorCode = string.Empty;
                 resp.ErrorDescription = string.Empty;
                 foreach (NORSATIX.ISOR.Application.Application app in req.Applications)
@@ -51,50 +53,50 @@ namespace NORSATIX.Isor.Application.WebService
                     log.InfoFormat("CreateApplication {0}/{1}", app.ApplicationId, app.ApplicationType);
                     try
                     {
-                        NORSATIX.Isor.Application.Bll.ApplicationBll.SaveApplication(dblib, app, "Multichannel");
+                        ApplicationBll.SaveApplication(dblib, app, WebConstants.WEBSERVICE_USER);
                     }
                     catch (Exception ex)
                     {
                         log.Error(ex);
-                        resp.ResultCode = "8";
-                        resp.ErrorCode = "MSL8011";
-                        resp.ErrorDescription = string.Format("Invalid application error {0}", ex.Message);
+                        resp.ResultCode = WebConstants.RESULT_ERROR;
+                        resp.ErrorCode = WebConstants.ERRORCODE_INVALIDAPPLICATION;
+                        resp.ErrorDescription = string.Format(WebConstants.ERRORDESC_INVALIDAPPLICATION, ex.Message);
                         return resp;
                     }
                     // Publishing and linking run only after a successful save, because a failed
                     // save has already returned.
                     try
                     {
-                        NORSATIX.Isor.Application.Bll.ApplicationBll.CallPublishMsl(dblib, app);
+                        ApplicationBll.CallPublishMsl(dblib, app);
                     }
                     catch (Exception ex)
                     {
                         log.Error(ex);
                         // A later "4" overwrites an earlier one, so the response reports only the
                         // last publish or link failure in the batch.
-                        resp.ResultCode = "4";
-                        resp.ErrorCode = "MSL4010";
-                        resp.ErrorDescription = string.Format("Error PublishMsl {0}", ex.Message);
+                        resp.ResultCode = WebConstants.RESULT_WARNING;
+                        resp.ErrorCode = WebConstants.ERRORCODE_WARN_PUBLISHMSL;
+                        resp.ErrorDescription = string.Format(WebConstants.ERRORDESC_WARN_PUBLISHMSL, ex.Message);
                     }
                     try
                     {
-                        NORSATIX.Isor.Application.Bll.ApplicationBll.CallSetDocumentIsorId(dblib, app);
+                        ApplicationBll.CallSetDocumentIsorId(dblib, app);
                     }
                     catch (Exception ex)
                     {
                         log.Error(ex);
-                        resp.ResultCode = "4";
-                        resp.ErrorCode = "MSL4011";
-                        resp.ErrorDescription = string.Format("Error SetDocument.Content {0}", ex.Message);
+                        resp.ResultCode = WebConstants.RESULT_WARNING;
+                        resp.ErrorCode = WebConstants.ERRORCODE_WARN_SETDOCUMENT;
+                        resp.ErrorDescription = string.Format(WebConstants.ERRORDESC_WARN_SETDOCUMENT, ex.Message);
                     }
                 }
             }
             catch (Exception ex)
             {
                 log.Error(ex);
-                resp.ResultCode = "C";
-                resp.ErrorCode = "MSLC001";
-                resp.ErrorDescription = "General error";
+                resp.ResultCode = WebConstants.RESULT_CRITICAL;
+                resp.ErrorCode = WebConstants.ERRORCODE_GENERAL;
+                resp.ErrorDescription = WebConstants.ERRORDESC_GENERAL;
             }
             return resp;
         }
@@ -110,14 +112,14 @@ namespace NORSATIX.Isor.Application.WebService
                 // error code "MSLC001" while still using result code "8".
                 if (req.Events == null || req.Events.Length == 0)
                 {
-                    resp.ResultCode = "8";
-                    resp.ErrorCode = "MSLC001";
-                    resp.ErrorDescription = "General error";
+                    resp.ResultCode = WebConstants.RESULT_ERROR;
+                    resp.ErrorCode = WebConstants.ERRORCODE_GENERAL;
+                    resp.ErrorDescription = WebConstants.ERRORDESC_GENERAL;
                     return resp;
                 }
-                ConnectionStringSettings connectionSettings = System.Configuration.ConfigurationManager.ConnectionStrings["ESSRCB"];
-                cz.belletix.db.DBLib dblib = cz.belletix.db.DBLib.CreateDBLib(connectionSettings.ProviderName, string.Empty, connectionSettings.ConnectionString);
-                resp.ResultCode = "0";
+                ConnectionStringSettings connectionSettings = ConfigurationManager.ConnectionStrings["ESSRCB"];
+                DBLib dblib = DBLib.CreateDBLib(connectionSettings.ProviderName, string.Empty, connectionSettings.ConnectionString);
+                resp.ResultCode = WebConstants.RESULT_OK;
                 resp.ErrorCode = string.Empty;
                 resp.ErrorDescription = string.Empty;
                 // A failing event does not stop the loop; the remaining events are still recorded,
@@ -127,25 +129,25 @@ namespace NORSATIX.Isor.Application.WebService
                     log.InfoFormat("RecieveEvent {0}/{1}", evt.DocumentId, evt.SignedAndValidated);
                     try
                     {
-                        NORSATIX.Isor.Application.Bll.ApplicationBll.RecieveEvent(dblib, evt.DocumentId, evt.SignedAndValidated);
+                        ApplicationBll.RecieveEvent(dblib, evt.DocumentId, evt.SignedAndValidated);
                     }
                     catch (Exception ex)
                     {
                         log.Error(ex);
                         // The exception message is only logged and not returned, unlike the save
                         // failure in CreateApplication.
-                        resp.ResultCode = "8";
-                        resp.ErrorCode = "MSL8000";
-                        resp.ErrorDescription = "General business error";
+                        resp.ResultCode = WebConstants.RESULT_ERROR;
+                        resp.ErrorCode = WebConstants.ERRORCODE_BUSINESS;
+                        resp.ErrorDescription = WebConstants.ERRORDESC_BUSINESS;
                     }
                 }
             }
             catch (Exception ex)
             {
                 log.Error(ex);
-                resp.ResultCode = "C";
-                resp.ErrorCode = "MSLC001";
-                resp.ErrorDescription = "General error";
+                resp.ResultCode = WebConstants.RESULT_CRITICAL;
+                resp.ErrorCode = WebConstants.ERRORCODE_GENERAL;
+                resp.ErrorDescription = WebConstants.ERRORDESC_GENERAL;
             }
             return resp;
         }

@@ -82,7 +82,7 @@ namespace NORSATIX.Isor.Application.Bll
                 {
                     // Two requests that miss at the same time may both query the database.
                     // Cache.Add keeps the first entry stored and does not overwrite it.
-                    appTypes = db.GetDataTable("SELECT * FROM AP_APPLICATIONTYPE ORDER BY IDAPPLICATIONTYPE",null);
+                    appTypes = db.GetDataTable(Sql.SELECT_APPLICATIONTYPE,null);
                     // The expiry is absolute at thirty minutes, so changes to AP_APPLICATIONTYPE
                     // can stay unseen for up to that long. The same DataTable instance is shared
                     // by all callers, so callers must not modify it.
@@ -94,7 +94,7 @@ namespace NORSATIX.Isor.Application.Bll
             catch (Exception)
             {
                 // No cached list available (e.x. autonomous method call
-                return db.GetDataTable("SELECT * FROM AP_APPLICATIONTYPE ORDER BY IDAPPLICATIONTYPE",null);
+                return db.GetDataTable(Sql.SELECT_APPLICATIONTYPE,null);
             }
         }
 
@@ -111,7 +111,7 @@ namespace NORSATIX.Isor.Application.Bll
                 DataTable appTypes = (DataTable)HttpContext.Current.Cache.Get(cacheName);
                 if (appTypes == null)
                 {
-                    appTypes = db.GetDataTable("SELECT * FROM AP_APPLICATIONSTATETYPE ORDER BY IDAPPLICATIONSTATETYPE",null);
+                    appTypes = db.GetDataTable(Sql.SELECT_APPLICATIONSTATETYPE,null);
                     // The expiry is an absolute thirty minutes with no sliding renewal.
                     HttpContext.Current.Cache.Add(cacheName, appTypes, null, DateTime.Now.AddMinutes(30), System.Web.Caching.Cache.NoSlidingExpiration, System.Web.Caching.CacheItemPriority.Normal, null);
                 }
@@ -121,7 +121,7 @@ namespace NORSATIX.Isor.Application.Bll
             catch (Exception)
             {
                 // No cached list available (e.x. autonomous method call
-                return db.GetDataTable("SELECT * FROM AP_APPLICATIONSTATETYPE ORDER BY IDAPPLICATIONSTATETYPE",null);
+                return db.GetDataTable(Sql.SELECT_APPLICATIONSTATETYPE,null);
             }
         }
 

@@ -34,22 +34,22 @@ namespace NORSATIX.Isor.Application.Bll
 			ParameterCollection pars = new ParameterCollection(db);
 			pars.AddLong("ID", id);
 
-			DataRow dr = db.GetDataTable("SELECT * FROM AP_APPLICATION WHERE IDAPPLICATION = @ID", pars).Rows[0];
+			DataRow dr = db.GetDataTable(Sql.SELECT_APPLICATION, pars).Rows[0];
 
 			Application ret = FillApplication(db, dr);
 
 
 			pars = new ParameterCollection(db);
 			pars.AddLong("ID", id);
-			DataTable pt = db.GetDataTable("SELECT * FROM AP_APPLICATIONPARTY WHERE IDAPPLICATION = @ID", pars);
+			DataTable pt = db.GetDataTable(Sql.SELECT_APPLICATIONPARTY, pars);
 
 			pars = new ParameterCollection(db);
 			pars.AddLong("ID", id);
-			DataTable at = db.GetDataTable("SELECT * FROM AP_APPLICATIONACCOUNT WHERE IDAPPLICATION = @ID", pars);
+			DataTable at = db.GetDataTable(Sql.SELECT_APPLICATIONACCOUNT, pars);
 
 			pars = new ParameterCollection(db);
 			pars.AddLong("ID", id);
-			DataTable dt = db.GetDataTable("SELECT * FROM AP_APPLICATIONATTACHMENT WHERE IDAPPLICATION = @ID", pars);
+			DataTable dt = db.GetDataTable(Sql.SELECT_APPLICATIONATTACHMENT, pars);
 
 			// FillApplication creates ApplicationItem as the class for this same type, so the as
 			// casts below succeed for every type listed.
@@ -967,8 +967,7 @@ namespace NORSATIX.Isor.Application.Bll
 			pars.AddString("U", user);
 			// The first history row opens state 1 from now until Sql.MaxDate, matching the header
 			// inserted above. SaveApplicationState later closes it through its BETWEEN filter.
-			db.ExecuteNonQuery("INSERT INTO AP_APPLICATIONSTATE (IDAPPLICATIONSTATE, IDAPPLICATION, IDAPPLICATIONSTATETYPE, VALIDFROM, VALIDTO, CREATEDBY, CREATEDAT)\r\n" +
-										"\t\t\t\t\t\t\t\t\t\t\t\t\t\tVALUES (AP_APPLICATIONSTATE_SEQ.NEXTVAL, @ID, @IDS, @NOW, @MAXDATE, @U, @NOW)", pars);
+			db.ExecuteNonQuery(Sql.INSERT_APPLICATIONSTATE, pars);
 
 			return id;
 		}
@@ -1016,7 +1015,7 @@ namespace NORSATIX.Isor.Application.Bll
 			// The open row is closed before the new one is inserted, so only the previous row
 			// matches the BETWEEN filter. It is found because its VALIDTO is Sql.MaxDate, which is
 			// always later than now.
-			db.ExecuteNonQuery("UPDATE AP_APPLICATIONSTATE SET VALIDTO = @BEF, LASTLYEDITEDBY = @U, LASTLYEDITEDAT = @NOW WHERE IDAPPLICATION = @ID AND @NOW BETWEEN VALIDFROM AND VALIDTO", pars);
+			db.ExecuteNonQuery(Sql.END_APPLICATIONSTATE, pars);
 
 			pars = new ParameterCollection(db);
 
@@ -1029,8 +1028,7 @@ namespace NORSATIX.Isor.Application.Bll
 			// The new row stays open until Sql.MaxDate, and the next call to this method closes it
 			// through the BETWEEN filter above. NOW is read again here, so VALIDFROM lies a moment
 			// after the time the old row was closed.
-			db.ExecuteNonQuery("INSERT INTO AP_APPLICATIONSTATE (IDAPPLICATIONSTATE, IDAPPLICATION, IDAPPLICATIONSTATETYPE, VALIDFROM, VALIDTO, CREATEDBY, CREATEDAT)\r\n" +
-										"\t\t\t\t\t\t\t\t\t\t\t\t\t\tVALUES (AP_APPLICATIONSTATE_SEQ.NEXTVAL, @ID, @IDS, @NOW, @MAXDATE, @U, @NOW)", pars);
+			db.ExecuteNonQuery(Sql.INSERT_APPLICATIONSTATE, pars);
 
 			pars = new ParameterCollection(db);
 
@@ -1039,7 +1037,7 @@ namespace NORSATIX.Isor.Application.Bll
 
 			// The header keeps the current state type next to the history. GetList filters on this
 			// column, so without this update a state filter would still match the previous state.
-			db.ExecuteNonQuery("UPDATE AP_APPLICATION SET IDAPPLICATIONSTATETYPE = @IDS WHERE IDAPPLICATION = @ID", pars);
+			db.ExecuteNonQuery(Sql.UPDATE_APPLICATION_STATE, pars);
 		}
 
 		public static string GetApplicationStateName(DBLib db, object id, string lang)
@@ -1545,8 +1543,7 @@ namespace NORSATIX.Isor.Application.Bll
 				pars.AddString("NAM", a.AttachmentName);
 				pars.AddString("DOCID", a.AttachmentId);
 
-				db.ExecuteNonQuery("INSERT INTO AP_APPLICATIONATTACHMENT (IDAPPLICATIONATTACHMENT, IDAPPLICATION, ATTACHMENTTYPECODE, ATTACHMENTNAME, ATTACHMENTID)\r\n" +
-											"\t\t\t\t\t\t\t\t\t\t\t\t\t\tVALUES (AP_APPLICATIONATTACHMENT_SEQ.NEXTVAL, @ID, @TYPE, @NAM, @DOCID)", pars);
+				db.ExecuteNonQuery(Sql.INSERT_APPLICATIONATTACHMENT, pars);
 			}
 		}
 
@@ -1563,8 +1560,7 @@ namespace NORSATIX.Isor.Application.Bll
 			pars.AddString("BANK", a.AccountNumberBankCode);
 			pars.AddString("PREF", a.AccountNumberPrefix);
 
-			db.ExecuteNonQuery("INSERT INTO AP_APPLICATIONACCOUNT (IDAPPLICATIONACCOUNT, IDAPPLICATION, ACCOUNTTYPECODE, ACCOUNTNUMBERPREFIX, ACCOUNTNUMBER, BANKCODE)\r\n" +
-										"\t\t\t\t\t\t\t\t\t\t\t\t\t\tVALUES (AP_APPLICATIONACCOUNT_SEQ.NEXTVAL, @ID, @TYPE, @PREF, @NUM, @BANK)", pars);
+			db.ExecuteNonQuery(Sql.INSERT_APPLICATIONACCOUNT, pars);
 		}
 
 		/// <summary>
@@ -1663,7 +1659,7 @@ namespace NORSATIX.Isor.Application.Bll
 			ParameterCollection pars = new ParameterCollection(db);
 			pars.AddString("DOCID", docId);
 
-			DataRow dr = db.GetDataTable("SELECT * FROM AP_APPLICATION WHERE IDAPPLICATION = (SELECT IDAPPLICATION FROM AP_APPLICATIONATTACHMENT WHERE ATTACHMENTID = @DOCID)", pars).Rows[0];
+			DataRow dr = db.GetDataTable(Sql.SELECT_APPBYDOCID, pars).Rows[0];
 
 			return FillApplication(db, dr);
 		}

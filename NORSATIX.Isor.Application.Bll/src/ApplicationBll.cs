@@ -231,13 +231,13 @@ namespace NORSATIX.Isor.Application.Bll
 
 			switch ( app.StateCode )
 			{
-				case "InProcess":
+				case AppConstants.STATETYPE_INPROCESS:
 					if ( signed )
 					{
 						// ISORApplicationId is set here because FillApplication always fills it
 						// from IDAPPLICATION. The change is recorded under the user name
 						// "Multichannel".
-						SaveApplicationState(db, app.ISORApplicationId.Value, 5, "Multichannel");
+						SaveApplicationState(db, app.ISORApplicationId.Value, AppConstants.STATEID_SIGNED, WebConstants.WEBSERVICE_USER);
 					}
 
 					break;
@@ -275,8 +275,8 @@ namespace NORSATIX.Isor.Application.Bll
 			// row is written. If a later statement fails, the object still holds the id, and
 			// passing it to this method again throws NotSupportedException.
 			a.ISORApplicationId = id;
-			a.StateId = 1;
-			a.StateCode = "New";
+			a.StateId = AppConstants.STATEID_NEW;
+			a.StateCode = AppConstants.STATETYPE_NEW;
 
 			pars.AddLong("ID", id);
 
@@ -307,11 +307,11 @@ namespace NORSATIX.Isor.Application.Bll
 					// the row to load again.
 					if ( !adrr.ProductTypeIdList.HasValue )
 					{
-						adrr.ProductTypeIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_PRODUCTTYPE", adrr.ProductType);
+						adrr.ProductTypeIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_PRODUCTTYPE, adrr.ProductType);
 					}
 					if ( !adrr.InterestPeriodIdList.HasValue )
 					{
-						adrr.InterestPeriodIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_INTERESTPERIOD", adrr.InterestPeriod);
+						adrr.InterestPeriodIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_INTERESTPERIOD, adrr.InterestPeriod);
 					}
 
 					Colls.Append(", PRODUCTTYPE, IDLIST_PRODUCTTYPE, CONTRACTNAME, CONTRACTNUMBER, CONTRACTDATE, AMOUNT, CURRENCY, INTERESTRATE, INTERESTPERIOD, IDLIST_INTERESTPERIOD, INTERESTPERIOD_OTHER, DRAWDOWNDATE, REPAYMENTDATE");
@@ -337,11 +337,11 @@ namespace NORSATIX.Isor.Application.Bll
 
 					if ( !alrr.ProductTypeIdList.HasValue )
 					{
-						alrr.ProductTypeIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_PRODUCTTYPE", alrr.ProductType);
+						alrr.ProductTypeIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_PRODUCTTYPE, alrr.ProductType);
 					}
 					if ( !alrr.InterestPeriodIdList.HasValue )
 					{
-						alrr.InterestPeriodIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_INTERESTPERIOD", alrr.InterestPeriod);
+						alrr.InterestPeriodIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_INTERESTPERIOD, alrr.InterestPeriod);
 					}
 
 					Colls.Append(", PRODUCTTYPE, IDLIST_PRODUCTTYPE, CONTRACTNAME, CONTRACTNUMBER, CONTRACTDATE, AMOUNT, CURRENCY, INTERESTRATE, INTERESTPERIOD, IDLIST_INTERESTPERIOD, INTERESTPERIOD_OTHER, LIMITDATE, REPAYMENTDATE");
@@ -405,7 +405,7 @@ namespace NORSATIX.Isor.Application.Bll
 					pars.AddDateTime("CONTRACTDATE", bgir.Contract.ContractDate);
 					if ( !bgir.GuaranteeIssuance.GuaranteeTypeIdList.HasValue )
 					{
-						bgir.GuaranteeIssuance.GuaranteeTypeIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_GUARANTEETYPE", bgir.GuaranteeIssuance.GuaranteeType);
+						bgir.GuaranteeIssuance.GuaranteeTypeIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_GUARANTEETYPE, bgir.GuaranteeIssuance.GuaranteeType);
 					}
 					pars.AddString("GUARANTEETYPE", bgir.GuaranteeIssuance.GuaranteeType);
 					pars.AddLong("IDLIST_GUARANTEETYPE", bgir.GuaranteeIssuance.GuaranteeTypeIdList);
@@ -453,7 +453,7 @@ namespace NORSATIX.Isor.Application.Bll
 
 					if ( !bgir.GuaranteeIssuance.GuaranteeFormIdList.HasValue )
 					{
-						bgir.GuaranteeIssuance.GuaranteeFormIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_GUARANTEEFORM", bgir.GuaranteeIssuance.GuaranteeForm);
+						bgir.GuaranteeIssuance.GuaranteeFormIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_GUARANTEEFORM, bgir.GuaranteeIssuance.GuaranteeForm);
 					}
 
 					pars.AddString("GUARANTEEFORM", bgir.GuaranteeIssuance.GuaranteeForm);
@@ -482,7 +482,7 @@ namespace NORSATIX.Isor.Application.Bll
 					pars.AddString("GUARANTEELANGUAGE", bgir.GuaranteeIssuance.GuaranteeLanguage);
 					if ( !bgir.GuaranteeIssuance.GuaranteeWordingIdList.HasValue )
 					{
-						bgir.GuaranteeIssuance.GuaranteeWordingIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_GUARANTEEWORDING", bgir.GuaranteeIssuance.GuaranteeWording);
+						bgir.GuaranteeIssuance.GuaranteeWordingIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_GUARANTEEWORDING, bgir.GuaranteeIssuance.GuaranteeWording);
 					}
 					pars.AddString("GUARANTEEWORDING", bgir.GuaranteeIssuance.GuaranteeWording);
 					pars.AddLong("IDLIST_GUARANTEEWORDING", bgir.GuaranteeIssuance.GuaranteeWordingIdList);
@@ -494,7 +494,7 @@ namespace NORSATIX.Isor.Application.Bll
 
 					if ( !bgir.GuaranteeIssuance.GuaranteeComplientLawIdList.HasValue )
 					{
-						bgir.GuaranteeIssuance.GuaranteeComplientLawIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_GUARANTEELAW", bgir.GuaranteeIssuance.GuaranteeComplientLaw);
+						bgir.GuaranteeIssuance.GuaranteeComplientLawIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_GUARANTEELAW, bgir.GuaranteeIssuance.GuaranteeComplientLaw);
 					}
 					pars.AddString("GUARANTEELAW", bgir.GuaranteeIssuance.GuaranteeComplientLaw);
 					pars.AddLong("IDLIST_GUARANTEELAW", bgir.GuaranteeIssuance.GuaranteeComplientLawIdList);
@@ -502,7 +502,7 @@ namespace NORSATIX.Isor.Application.Bll
 					pars.AddString("ADDITIONALINFORMATION", bgir.GuaranteeIssuance.AdditionalInformation);
 					if ( !bgir.GuaranteeIssuance.GuaranteeSendingWayIdList.HasValue )
 					{
-						bgir.GuaranteeIssuance.GuaranteeSendingWayIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_SENDINGWAY", bgir.GuaranteeIssuance.GuaranteeSendingWay);
+						bgir.GuaranteeIssuance.GuaranteeSendingWayIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_SENDINGWAY, bgir.GuaranteeIssuance.GuaranteeSendingWay);
 					}
 					pars.AddString("SENDINGWAY", bgir.GuaranteeIssuance.GuaranteeSendingWay);
 					pars.AddLong("IDLIST_SENDINGWAY", bgir.GuaranteeIssuance.GuaranteeSendingWayIdList);
@@ -534,7 +534,7 @@ namespace NORSATIX.Isor.Application.Bll
 					Vars.Append(", @DELIVERYOPTION, @IDLIST_DELIVERYOPTION");
 					if ( !bgir.GuaranteeIssuance.GuaranteeDeliveryOptionIdList.HasValue )
 					{
-						bgir.GuaranteeIssuance.GuaranteeDeliveryOptionIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_DELIVERYOPTION", bgir.GuaranteeIssuance.GuaranteeDeliveryOption);
+						bgir.GuaranteeIssuance.GuaranteeDeliveryOptionIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_DELIVERYOPTION, bgir.GuaranteeIssuance.GuaranteeDeliveryOption);
 					}
 					pars.AddString("DELIVERYOPTION", bgir.GuaranteeIssuance.GuaranteeDeliveryOption);
 					pars.AddLong("IDLIST_DELIVERYOPTION", bgir.GuaranteeIssuance.GuaranteeDeliveryOptionIdList);
@@ -603,7 +603,7 @@ namespace NORSATIX.Isor.Application.Bll
 					pars.AddString("CHANGEOTHER", bgcr.GuaranteeChange.ChangeReason);
 					if ( !bgcr.GuaranteeChange.GuaranteeSendingWayIdList.HasValue )
 					{
-						bgcr.GuaranteeChange.GuaranteeSendingWayIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_SENDINGWAY", bgcr.GuaranteeChange.GuaranteeSendingWay);
+						bgcr.GuaranteeChange.GuaranteeSendingWayIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_SENDINGWAY, bgcr.GuaranteeChange.GuaranteeSendingWay);
 					}
 					pars.AddString("SENDINGWAY", bgcr.GuaranteeChange.GuaranteeSendingWay);
 					pars.AddLong("IDLIST_SENDINGWAY", bgcr.GuaranteeChange.GuaranteeSendingWayIdList);
@@ -631,7 +631,7 @@ namespace NORSATIX.Isor.Application.Bll
 					Vars.Append(", @DELIVERYOPTION, @IDLIST_DELIVERYOPTION");
 					if ( !bgcr.GuaranteeChange.GuaranteeDeliveryOptionIdList.HasValue )
 					{
-						bgcr.GuaranteeChange.GuaranteeDeliveryOptionIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_DELIVERYOPTION", bgcr.GuaranteeChange.GuaranteeDeliveryOption);
+						bgcr.GuaranteeChange.GuaranteeDeliveryOptionIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_DELIVERYOPTION, bgcr.GuaranteeChange.GuaranteeDeliveryOption);
 					}
 					pars.AddString("DELIVERYOPTION", bgcr.GuaranteeChange.GuaranteeDeliveryOption);
 					pars.AddLong("IDLIST_DELIVERYOPTION", bgcr.GuaranteeChange.GuaranteeDeliveryOptionIdList);
@@ -672,7 +672,7 @@ namespace NORSATIX.Isor.Application.Bll
 					pars.AddDateTime("CONTRACTDATE", aapar.Contract.ContractDate);
 					if ( !aapar.GuaranteePromise.ObligationIdList.HasValue )
 					{
-						aapar.GuaranteePromise.ObligationIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_OBLIGATION", aapar.GuaranteePromise.Obligation);
+						aapar.GuaranteePromise.ObligationIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_OBLIGATION, aapar.GuaranteePromise.Obligation);
 					}
 					pars.AddString("OBLIGATION", aapar.GuaranteePromise.Obligation);
 					pars.AddLong("IDLIST_OBLIGATION", aapar.GuaranteePromise.ObligationIdList);
@@ -700,7 +700,7 @@ namespace NORSATIX.Isor.Application.Bll
 					Vars.Append(", @GUARANTEETYPE, @IDLIST_GUARANTEETYPE");
 					if ( !aapar.GuaranteePromise.GuaranteeTypeIdList.HasValue )
 					{
-						aapar.GuaranteePromise.GuaranteeTypeIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_GUARANTEETYPE", aapar.GuaranteePromise.GuaranteeType);
+						aapar.GuaranteePromise.GuaranteeTypeIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_GUARANTEETYPE, aapar.GuaranteePromise.GuaranteeType);
 					}
 					pars.AddString("GUARANTEETYPE", aapar.GuaranteePromise.GuaranteeType);
 					pars.AddLong("IDLIST_GUARANTEETYPE", aapar.GuaranteePromise.GuaranteeTypeIdList);
@@ -736,7 +736,7 @@ namespace NORSATIX.Isor.Application.Bll
 
 					if ( !aapar.GuaranteePromise.GuaranteeSendingWayIdList.HasValue )
 					{
-						aapar.GuaranteePromise.GuaranteeSendingWayIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_SENDINGWAY", aapar.GuaranteePromise.GuaranteeSendingWay);
+						aapar.GuaranteePromise.GuaranteeSendingWayIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_SENDINGWAY, aapar.GuaranteePromise.GuaranteeSendingWay);
 					}
 					pars.AddString("SENDINGWAY", aapar.GuaranteePromise.GuaranteeSendingWay);
 					pars.AddLong("IDLIST_SENDINGWAY", aapar.GuaranteePromise.GuaranteeSendingWayIdList);
@@ -763,7 +763,7 @@ namespace NORSATIX.Isor.Application.Bll
 					Vars.Append(", @DELIVERYOPTION, @IDLIST_DELIVERYOPTION");
 					if ( !aapar.GuaranteePromise.GuaranteeDeliveryOptionIdList.HasValue )
 					{
-						aapar.GuaranteePromise.GuaranteeDeliveryOptionIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_DELIVERYOPTION", aapar.GuaranteePromise.GuaranteeDeliveryOption);
+						aapar.GuaranteePromise.GuaranteeDeliveryOptionIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_DELIVERYOPTION, aapar.GuaranteePromise.GuaranteeDeliveryOption);
 					}
 					pars.AddString("DELIVERYOPTION", aapar.GuaranteePromise.GuaranteeDeliveryOption);
 					pars.AddLong("IDLIST_DELIVERYOPTION", aapar.GuaranteePromise.GuaranteeDeliveryOptionIdList);
@@ -802,14 +802,14 @@ namespace NORSATIX.Isor.Application.Bll
 					{
 						// The promise form and wording are resolved against the same lists as the
 						// guarantee form and wording, AP_GUARANTEEFORM and AP_GUARANTEEWORDING.
-						aapar.GuaranteePromise.BindingPromise.BindingPromiseFormIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_GUARANTEEFORM", aapar.GuaranteePromise.BindingPromise.BindingPromiseForm);
+						aapar.GuaranteePromise.BindingPromise.BindingPromiseFormIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_GUARANTEEFORM, aapar.GuaranteePromise.BindingPromise.BindingPromiseForm);
 					}
 					pars.AddString("PROMISEFORM", aapar.GuaranteePromise.BindingPromise.BindingPromiseForm);
 					pars.AddLong("IDLIST_PROMISEFORM", aapar.GuaranteePromise.BindingPromise.BindingPromiseFormIdList);
 
 					if ( !aapar.GuaranteePromise.BindingPromise.BindingPromiseWordingIdList.HasValue )
 					{
-						aapar.GuaranteePromise.BindingPromise.BindingPromiseWordingIdList = NORSATIX.Isor.Common.Lists.GenericList.GetIdListByCode(db, "AP_GUARANTEEWORDING", aapar.GuaranteePromise.BindingPromise.BindingPromiseWording);
+						aapar.GuaranteePromise.BindingPromise.BindingPromiseWordingIdList = GenericList.GetIdListByCode(db, AppConstants.LISTGROUP_GUARANTEEWORDING, aapar.GuaranteePromise.BindingPromise.BindingPromiseWording);
 					}
 					pars.AddString("PROMISEWORDING", aapar.GuaranteePromise.BindingPromise.BindingPromiseWording);
 					pars.AddLong("IDLIST_PROMISEWORDING", aapar.GuaranteePromise.BindingPromise.BindingPromiseWordingIdList);
@@ -961,7 +961,7 @@ namespace NORSATIX.Isor.Application.Bll
 
 			pars = new ParameterCollection(db);
 			pars.AddLong("ID", id);
-			pars.AddInt("IDS", 1);
+			pars.AddInt("IDS", AppConstants.STATEID_NEW);
 			pars.AddDateTime("NOW", DateTime.Now);
 			pars.AddDateTime("MAXDATE", Sql.MaxDate);
 			pars.AddString("U", user);
@@ -992,7 +992,7 @@ namespace NORSATIX.Isor.Application.Bll
 		public static void CallSetDocumentCanceled(DBLib db, Application a)
 		{
 			string docId = GetPdfDocumentId(a);
-			DmsCommunicator.EntDocument_SetContentApplication(docId, "FOBB_DECLINED", null);
+			DmsCommunicator.EntDocument_SetContentApplication(docId, WebConstants.SMSTATE_DECLINED, null);
 		}
 
 		/// <summary>

@@ -61,12 +61,12 @@ namespace NORSATIX.Isor.Application.Bll
 					// FillParty and FillAccount throw when the requested code has no row, so every
 					// party and account named here must have been stored. Attachments are
 					// optional: a missing PDF or SCAN comes back as an empty Attachment, not null.
-					adrr.Party = FillParty(pt, "CLIENT");
-					adrr.DrawdownAccount = FillAccount(at, "DRAWDOWN");
-					adrr.RepayingAccount = FillAccount(at, "REPAYING");
+					adrr.Party = FillParty(pt, AppConstants.PARTYTYPE_CLIENT);
+					adrr.DrawdownAccount = FillAccount(at, AppConstants.ACCOUNTTYPE_DRAWDOWN);
+					adrr.RepayingAccount = FillAccount(at, AppConstants.ACCOUNTTYPE_REPAYING);
 
-					adrr.PdfRequest = FillAttachment(dt, "PDF");
-					adrr.Scan = FillAttachment(dt, "SCAN");
+					adrr.PdfRequest = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_PDF);
+					adrr.Scan = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_SCAN);
 
 					adrr.OtherAttachments = FillOtherAttachments(dt);
 
@@ -75,11 +75,11 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apLimitDeterminationRequest:
 					apLimitDeterminationRequest_1_0 aldr = ret.ApplicationItem as apLimitDeterminationRequest_1_0;
 
-					aldr.Party = FillParty(pt, "CLIENT");
-					aldr.LimitAccount = FillAccount(at, "REPAYING");
+					aldr.Party = FillParty(pt, AppConstants.PARTYTYPE_CLIENT);
+					aldr.LimitAccount = FillAccount(at, AppConstants.ACCOUNTTYPE_REPAYING);
 
-					aldr.PdfRequest = FillAttachment(dt, "PDF");
-					aldr.Scan = FillAttachment(dt, "SCAN");
+					aldr.PdfRequest = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_PDF);
+					aldr.Scan = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_SCAN);
 
 					aldr.OtherAttachments = FillOtherAttachments(dt);
 
@@ -88,10 +88,10 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apOfferToAssignAccountReceivables:
 					apOfferToAssignAccountReceivables_1_0 otaar = ret.ApplicationItem as apOfferToAssignAccountReceivables_1_0;
 
-					otaar.Party = FillParty(pt, "CLIENT");
+					otaar.Party = FillParty(pt, AppConstants.PARTYTYPE_CLIENT);
 
-					otaar.PdfRequest = FillAttachment(dt, "PDF");
-					otaar.Scan = FillAttachment(dt, "SCAN");
+					otaar.PdfRequest = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_PDF);
+					otaar.Scan = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_SCAN);
 
 					otaar.OtherAttachments = FillOtherAttachments(dt);
 
@@ -100,10 +100,10 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apOfferToPledgeOfReceivables:
 					apOfferToPledgeOfReceivables_1_0 otpor = ret.ApplicationItem as apOfferToPledgeOfReceivables_1_0;
 
-					otpor.Party = FillParty(pt, "CLIENT");
+					otpor.Party = FillParty(pt, AppConstants.PARTYTYPE_CLIENT);
 
-					otpor.PdfRequest = FillAttachment(dt, "PDF");
-					otpor.Scan = FillAttachment(dt, "SCAN");
+					otpor.PdfRequest = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_PDF);
+					otpor.Scan = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_SCAN);
 
 					otpor.OtherAttachments = FillOtherAttachments(dt);
 
@@ -112,9 +112,9 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apBankGuaranteeIssuanceRequest:
 					apBankGuaranteeIssuanceRequest_1_0 bgir = ret.ApplicationItem as apBankGuaranteeIssuanceRequest_1_0;
 
-					bgir.PayerParty = FillParty(pt, "PAYER");
-					bgir.DebtorParty = FillParty(pt, "DEBTOR");
-					bgir.BeneficiaryParty = FillParty(pt, "BENEFICIENT");
+					bgir.PayerParty = FillParty(pt, AppConstants.PARTYTYPE_PAYER);
+					bgir.DebtorParty = FillParty(pt, AppConstants.PARTYTYPE_DEBTOR);
+					bgir.BeneficiaryParty = FillParty(pt, AppConstants.PARTYTYPE_BENEFICIENT);
 
 					// Only these two guarantee types have a "GUARANTEE" account row; for the
 					// others no account is read.
@@ -122,17 +122,17 @@ namespace NORSATIX.Isor.Application.Bll
 					{
 						case "forRefund":
 							guaRefund_1_0 guaRef = bgir.GuaranteeIssuance.GuaranteeTypeItem as guaRefund_1_0;
-							guaRef.GuaranteeTypeAccount = FillAccount(at, "GUARANTEE");
+							guaRef.GuaranteeTypeAccount = FillAccount(at, AppConstants.ACCOUNTTYPE_GUARANTEE);
 							break;
 
 						case "forReturnOfRetention":
 							guaReturnOfRetention_1_0 guaRet = bgir.GuaranteeIssuance.GuaranteeTypeItem as guaReturnOfRetention_1_0;
-							guaRet.GuaranteeTypeAccount = FillAccount(at, "GUARANTEE");
+							guaRet.GuaranteeTypeAccount = FillAccount(at, AppConstants.ACCOUNTTYPE_GUARANTEE);
 							break;
 					}
 
-					bgir.PdfRequest = FillAttachment(dt, "PDF");
-					bgir.Scan = FillAttachment(dt, "SCAN");
+					bgir.PdfRequest = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_PDF);
+					bgir.Scan = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_SCAN);
 
 					bgir.OtherAttachments = FillOtherAttachments(dt);
 
@@ -141,10 +141,10 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apBankGuaranteeChangeRequest:
 					apBankGuaranteeChangeRequest_1_0 bgcr = ret.ApplicationItem as apBankGuaranteeChangeRequest_1_0;
 
-					bgcr.PayerParty = FillParty(pt, "PAYER");
+					bgcr.PayerParty = FillParty(pt, AppConstants.PARTYTYPE_PAYER);
 
-					bgcr.PdfRequest = FillAttachment(dt, "PDF");
-					bgcr.Scan = FillAttachment(dt, "SCAN");
+					bgcr.PdfRequest = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_PDF);
+					bgcr.Scan = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_SCAN);
 
 					bgcr.OtherAttachments = FillOtherAttachments(dt);
 
@@ -153,12 +153,12 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apApplicationOnAmendmentOfABindingPromise:
 					apApplicationOnAmendmentOfABindingPromise_1_0 aapar = ret.ApplicationItem as apApplicationOnAmendmentOfABindingPromise_1_0;
 
-					aapar.PayerParty = FillParty(pt, "PAYER");
-					aapar.DebtorParty = FillParty(pt, "DEBTOR");
-					aapar.BeneficiaryParty = FillParty(pt, "BENEFICIENT");
+					aapar.PayerParty = FillParty(pt, AppConstants.PARTYTYPE_PAYER);
+					aapar.DebtorParty = FillParty(pt, AppConstants.PARTYTYPE_DEBTOR);
+					aapar.BeneficiaryParty = FillParty(pt, AppConstants.PARTYTYPE_BENEFICIENT);
 
-					aapar.PdfRequest = FillAttachment(dt, "PDF");
-					aapar.Scan = FillAttachment(dt, "SCAN");
+					aapar.PdfRequest = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_PDF);
+					aapar.Scan = FillAttachment(dt, AppConstants.ATTACHMENTTYPE_SCAN);
 
 					aapar.OtherAttachments = FillOtherAttachments(dt);
 
@@ -837,17 +837,17 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apDrawdownRequest:
 					apDrawdownRequest_1_0 adrr = a.ApplicationItem as apDrawdownRequest_1_0;
 
-					InsertParty(db, id, adrr.Party, "CLIENT");
-					InsertAccount(db, id, adrr.DrawdownAccount, "DRAWDOWN");
-					InsertAccount(db, id, adrr.RepayingAccount, "REPAYING");
+					InsertParty(db, id, adrr.Party, AppConstants.PARTYTYPE_CLIENT);
+					InsertAccount(db, id, adrr.DrawdownAccount, AppConstants.ACCOUNTTYPE_DRAWDOWN);
+					InsertAccount(db, id, adrr.RepayingAccount, AppConstants.ACCOUNTTYPE_REPAYING);
 
-					InsertAttachment(db, id, adrr.PdfRequest, "PDF");
-					InsertAttachment(db, id, adrr.Scan, "SCAN");
+					InsertAttachment(db, id, adrr.PdfRequest, AppConstants.ATTACHMENTTYPE_PDF);
+					InsertAttachment(db, id, adrr.Scan, AppConstants.ATTACHMENTTYPE_SCAN);
 					// OtherAttachments is enumerated without a null check, so callers pass an
 					// empty array when there are none.
 					foreach ( Attachment att in adrr.OtherAttachments )
 					{
-						InsertAttachment(db, id, att, "OTHER");
+						InsertAttachment(db, id, att, AppConstants.ATTACHMENTTYPE_OTHER);
 					}
 
 					break;
@@ -855,16 +855,16 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apLimitDeterminationRequest:
 					apLimitDeterminationRequest_1_0 aldr = a.ApplicationItem as apLimitDeterminationRequest_1_0;
 
-					InsertParty(db, id, aldr.Party, "CLIENT");
+					InsertParty(db, id, aldr.Party, AppConstants.PARTYTYPE_CLIENT);
 					// The limit account is stored under the code "REPAYING", and GetById reads
 					// LimitAccount back from that same code.
-					InsertAccount(db, id, aldr.LimitAccount, "REPAYING");
+					InsertAccount(db, id, aldr.LimitAccount, AppConstants.ACCOUNTTYPE_REPAYING);
 
-					InsertAttachment(db, id, aldr.PdfRequest, "PDF");
-					InsertAttachment(db, id, aldr.Scan, "SCAN");
+					InsertAttachment(db, id, aldr.PdfRequest, AppConstants.ATTACHMENTTYPE_PDF);
+					InsertAttachment(db, id, aldr.Scan, AppConstants.ATTACHMENTTYPE_SCAN);
 					foreach ( Attachment att in aldr.OtherAttachments )
 					{
-						InsertAttachment(db, id, att, "OTHER");
+						InsertAttachment(db, id, att, AppConstants.ATTACHMENTTYPE_OTHER);
 					}
 
 					break;
@@ -872,13 +872,13 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apOfferToAssignAccountReceivables:
 					apOfferToAssignAccountReceivables_1_0 otaar = a.ApplicationItem as apOfferToAssignAccountReceivables_1_0;
 
-					InsertParty(db, id, otaar.Party, "CLIENT");
+					InsertParty(db, id, otaar.Party, AppConstants.PARTYTYPE_CLIENT);
 
-					InsertAttachment(db, id, otaar.PdfRequest, "PDF");
-					InsertAttachment(db, id, otaar.Scan, "SCAN");
+					InsertAttachment(db, id, otaar.PdfRequest, AppConstants.ATTACHMENTTYPE_PDF);
+					InsertAttachment(db, id, otaar.Scan, AppConstants.ATTACHMENTTYPE_SCAN);
 					foreach ( Attachment att in otaar.OtherAttachments )
 					{
-						InsertAttachment(db, id, att, "OTHER");
+						InsertAttachment(db, id, att, AppConstants.ATTACHMENTTYPE_OTHER);
 					}
 
 					break;
@@ -886,13 +886,13 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apOfferToPledgeOfReceivables:
 					apOfferToPledgeOfReceivables_1_0 otpor = a.ApplicationItem as apOfferToPledgeOfReceivables_1_0;
 
-					InsertParty(db, id, otpor.Party, "CLIENT");
+					InsertParty(db, id, otpor.Party, AppConstants.PARTYTYPE_CLIENT);
 
-					InsertAttachment(db, id, otpor.PdfRequest, "PDF");
-					InsertAttachment(db, id, otpor.Scan, "SCAN");
+					InsertAttachment(db, id, otpor.PdfRequest, AppConstants.ATTACHMENTTYPE_PDF);
+					InsertAttachment(db, id, otpor.Scan, AppConstants.ATTACHMENTTYPE_SCAN);
 					foreach ( Attachment att in otpor.OtherAttachments )
 					{
-						InsertAttachment(db, id, att, "OTHER");
+						InsertAttachment(db, id, att, AppConstants.ATTACHMENTTYPE_OTHER);
 					}
 
 					break;
@@ -900,9 +900,9 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apBankGuaranteeIssuanceRequest:
 					apBankGuaranteeIssuanceRequest_1_0 bgir = a.ApplicationItem as apBankGuaranteeIssuanceRequest_1_0;
 
-					InsertParty(db, id, bgir.PayerParty, "PAYER");
-					InsertParty(db, id, bgir.DebtorParty, "DEBTOR");
-					InsertParty(db, id, bgir.BeneficiaryParty, "BENEFICIENT");
+					InsertParty(db, id, bgir.PayerParty, AppConstants.PARTYTYPE_PAYER);
+					InsertParty(db, id, bgir.DebtorParty, AppConstants.PARTYTYPE_DEBTOR);
+					InsertParty(db, id, bgir.BeneficiaryParty, AppConstants.PARTYTYPE_BENEFICIENT);
 
 					// A "GUARANTEE" account is stored only for the refund and return-of-retention
 					// types. These are the same two cases in which GetById reads it back.
@@ -910,20 +910,20 @@ namespace NORSATIX.Isor.Application.Bll
 					{
 						case "forRefund":
 							guaRefund_1_0 guaRef = bgir.GuaranteeIssuance.GuaranteeTypeItem as guaRefund_1_0;
-							InsertAccount(db, id, guaRef.GuaranteeTypeAccount, "GUARANTEE");
+							InsertAccount(db, id, guaRef.GuaranteeTypeAccount, AppConstants.ACCOUNTTYPE_GUARANTEE);
 							break;
 
 						case "forReturnOfRetention":
 							guaReturnOfRetention_1_0 guaRet = bgir.GuaranteeIssuance.GuaranteeTypeItem as guaReturnOfRetention_1_0;
-							InsertAccount(db, id, guaRet.GuaranteeTypeAccount, "GUARANTEE");
+							InsertAccount(db, id, guaRet.GuaranteeTypeAccount, AppConstants.ACCOUNTTYPE_GUARANTEE);
 							break;
 					}
 
-					InsertAttachment(db, id, bgir.PdfRequest, "PDF");
-					InsertAttachment(db, id, bgir.Scan, "SCAN");
+					InsertAttachment(db, id, bgir.PdfRequest, AppConstants.ATTACHMENTTYPE_PDF);
+					InsertAttachment(db, id, bgir.Scan, AppConstants.ATTACHMENTTYPE_SCAN);
 					foreach ( Attachment att in bgir.OtherAttachments )
 					{
-						InsertAttachment(db, id, att, "OTHER");
+						InsertAttachment(db, id, att, AppConstants.ATTACHMENTTYPE_OTHER);
 					}
 
 					break;
@@ -931,13 +931,13 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apBankGuaranteeChangeRequest:
 					apBankGuaranteeChangeRequest_1_0 bgcr = a.ApplicationItem as apBankGuaranteeChangeRequest_1_0;
 
-					InsertParty(db, id, bgcr.PayerParty, "PAYER");
+					InsertParty(db, id, bgcr.PayerParty, AppConstants.PARTYTYPE_PAYER);
 
-					InsertAttachment(db, id, bgcr.PdfRequest, "PDF");
-					InsertAttachment(db, id, bgcr.Scan, "SCAN");
+					InsertAttachment(db, id, bgcr.PdfRequest, AppConstants.ATTACHMENTTYPE_PDF);
+					InsertAttachment(db, id, bgcr.Scan, AppConstants.ATTACHMENTTYPE_SCAN);
 					foreach ( Attachment att in bgcr.OtherAttachments )
 					{
-						InsertAttachment(db, id, att, "OTHER");
+						InsertAttachment(db, id, att, AppConstants.ATTACHMENTTYPE_OTHER);
 					}
 
 					break;
@@ -945,15 +945,15 @@ namespace NORSATIX.Isor.Application.Bll
 				case ApplicationType.apApplicationOnAmendmentOfABindingPromise:
 					apApplicationOnAmendmentOfABindingPromise_1_0 aapar = a.ApplicationItem as apApplicationOnAmendmentOfABindingPromise_1_0;
 
-					InsertParty(db, id, aapar.PayerParty, "PAYER");
-					InsertParty(db, id, aapar.DebtorParty, "DEBTOR");
-					InsertParty(db, id, aapar.BeneficiaryParty, "BENEFICIENT");
+					InsertParty(db, id, aapar.PayerParty, AppConstants.PARTYTYPE_PAYER);
+					InsertParty(db, id, aapar.DebtorParty, AppConstants.PARTYTYPE_DEBTOR);
+					InsertParty(db, id, aapar.BeneficiaryParty, AppConstants.PARTYTYPE_BENEFICIENT);
 
-					InsertAttachment(db, id, aapar.PdfRequest, "PDF");
-					InsertAttachment(db, id, aapar.Scan, "SCAN");
+					InsertAttachment(db, id, aapar.PdfRequest, AppConstants.ATTACHMENTTYPE_PDF);
+					InsertAttachment(db, id, aapar.Scan, AppConstants.ATTACHMENTTYPE_SCAN);
 					foreach ( Attachment att in aapar.OtherAttachments )
 					{
-						InsertAttachment(db, id, att, "OTHER");
+						InsertAttachment(db, id, att, AppConstants.ATTACHMENTTYPE_OTHER);
 					}
 
 					break;
@@ -1446,7 +1446,7 @@ namespace NORSATIX.Isor.Application.Bll
 		{
 			List<Attachment> ret = new List<Attachment>();
 
-			DataRow[] drs = dt.Select(string.Format("ATTACHMENTTYPECODE = '{0}'", "OTHER"));
+			DataRow[] drs = dt.Select(string.Format("ATTACHMENTTYPECODE = '{0}'", AppConstants.ATTACHMENTTYPE_OTHER));
 
 			foreach ( DataRow dr in drs )
 			{

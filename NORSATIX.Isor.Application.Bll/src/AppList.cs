@@ -108,15 +108,15 @@ namespace NORSATIX.Isor.Application.Bll
                 String cacheName = "Cache_ApplicationState";
 
                 // This uses the same cache-or-query pattern as the types, with its own cache key.
-                DataTable appTypes = (DataTable)HttpContext.Current.Cache.Get(cacheName);
-                if (appTypes == null)
+                DataTable appStates = (DataTable)HttpContext.Current.Cache.Get(cacheName);
+                if (appStates == null)
                 {
-                    appTypes = db.GetDataTable(Sql.SELECT_APPLICATIONSTATETYPE,null);
+                    appStates = db.GetDataTable(Sql.SELECT_APPLICATIONSTATETYPE,null);
                     // The expiry is an absolute thirty minutes with no sliding renewal.
-                    HttpContext.Current.Cache.Add(cacheName, appTypes, null, DateTime.Now.AddMinutes(30), System.Web.Caching.Cache.NoSlidingExpiration, System.Web.Caching.CacheItemPriority.Normal, null);
+                    HttpContext.Current.Cache.Add(cacheName, appStates, null, DateTime.Now.AddMinutes(30), System.Web.Caching.Cache.NoSlidingExpiration, System.Web.Caching.CacheItemPriority.Normal, null);
                 }
 
-                return appTypes;
+                return appStates;
             }
             catch (Exception)
             {
